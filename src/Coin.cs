@@ -15,7 +15,7 @@ public class Coin : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Translate(Vector3.back * Time.deltaTime * _speed);
+        transform.Translate(Vector3.back * Time.deltaTime * _speed, Space.World);
         transform.Rotate(new Vector3(0, 90, 0) * Time.deltaTime, Space.World);
         // Anything that passes z = -40 is behind the player and removed so it does not pile up.
         if(transform.position.z < -40)

@@ -14,7 +14,7 @@ public class Obstacle : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Translate(Vector3.back * Time.deltaTime * _speed);
+        transform.Translate(Vector3.back * Time.deltaTime * _speed, Space.World);
         if(transform.position.z < -40)
         {
             Destroy(this.gameObject);

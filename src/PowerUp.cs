@@ -14,7 +14,7 @@ public class PowerUp : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.Translate(Vector3.back * Time.deltaTime * _speed);
+        transform.Translate(Vector3.back * Time.deltaTime * _speed, Space.World);
         transform.Rotate(new Vector3(0, 90, 0) * Time.deltaTime, Space.World);
         if (transform.position.z < -40)
         {

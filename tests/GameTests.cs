@@ -254,4 +254,21 @@ public class GameTests : System.IDisposable
         Scenes.Run(.2f);
         Assert.Equal(20.1f, GameManager.Instance.ObstacleSpeed(), 4);
     }
+
+    [Fact]
+    public void PickupsAndFarSideBuildingsComeStraightDownTheTrack()
+    {
+        StartGame();
+        GameObject[] things =
+        {
+            Object.Instantiate(Scenes.CoinPrefab, new Vector3(-3, 2.5f, 0), Quaternion.identity),
+            Object.Instantiate(Scenes.ObstaclePrefabs[6], new Vector3(3, 2, 0), Quaternion.identity),
+            Object.Instantiate(Scenes.BuildingPrefabs[0], new Vector3(12, 5, 0), Quaternion.Euler(0, 180, 0))
+        };
+        Scenes.Run(1);
+        Assert.Equal(new[] { -3f, 3, 12 }, things.Select(thing => thing.transform.position.x));
+        Assert.All(things, thing => Assert.True(thing.transform.position.z < -15));
+        Scenes.Run(1.5f);
+        Assert.Empty(things.Intersect(Engine.Objects));
+    }
 }
