@@ -34,12 +34,13 @@ public static class Scenes
     public static bool Click(string name)
     {
         Action click = _buttons.FirstOrDefault(button => button.name == name && button.owner.activeSelf).click;
-        click?.Invoke();
-        if (click != null)
+        if (click == null)
         {
-            Engine.Frame();
+            return false;
         }
-        return click != null;
+        click();
+        Engine.Frame();
+        return true;
     }
 
     public static void Run(float seconds)

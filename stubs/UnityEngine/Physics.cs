@@ -69,7 +69,7 @@ public static class Physics
             body.velocity.y += Gravity * Time.deltaTime;
             body.transform.position += body.velocity * Time.deltaTime;
             Collider own = body.GetComponent<Collider>();
-            Collider floor = colliders.FirstOrDefault(c => own != null && c != own && !c.isTrigger && own.Overlaps(c));
+            Collider floor = own == null ? null : colliders.FirstOrDefault(c => c != own && !c.isTrigger && own.Overlaps(c));
             if (floor != null && body.velocity.y <= 0)
             {
                 body.transform.position.y = floor.max.y + own.size.y / 2;
