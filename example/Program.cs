@@ -39,12 +39,12 @@ static void Print()
 {
     if (Engine.Scene == "Menu")
     {
-        Console.WriteLine($"[Menu] runner image at {Scenes.Runner.transform.position}; buttons: Start, Quit");
+        Console.WriteLine($"[Menu] runner image at {Scenes.Runner.transform.position}; buttons: {string.Join(", ", Scenes.Showing)}");
         return;
     }
     Vector3 player = Scenes.PlayerObject.transform.position;
-    string panel = Scenes.HitPanel.activeSelf ? "hit (Restart, Menu, Quit)" : Scenes.PausePanel.activeSelf ? "pause (Resume, Restart, Menu, Quit)" : "none";
-    Console.WriteLine($"[Game] {Scenes.ScoreText.text} | {Scenes.HighScoreText.text} | {Scenes.CoinText.text} | speed {GameManager.Instance.ObstacleSpeed().ToString("F1", CultureInfo.InvariantCulture)} | panel: {panel}");
+    string panel = Scenes.HitPanel.activeSelf ? "hit" : Scenes.PausePanel.activeSelf ? "pause" : "none";
+    Console.WriteLine($"[Game] {Scenes.ScoreText.text} | {Scenes.HighScoreText.text} | {Scenes.CoinText.text} | speed {GameManager.Instance.ObstacleSpeed().ToString("F1", CultureInfo.InvariantCulture)} | panel: {panel}; buttons: {string.Join(", ", Scenes.Showing)}");
     Console.WriteLine($"  Player at {player}");
     // Spawned things are the ones with trigger colliders.
     foreach (GameObject thing in Engine.Objects.Where(o => o.GetComponent<Collider>()?.isTrigger == true && Math.Abs(o.transform.position.z - player.z) < 40))

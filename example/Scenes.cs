@@ -23,6 +23,8 @@ public static class Scenes
     private static readonly List<(string name, GameObject owner, Action click)> _buttons = new List<(string, GameObject, Action)>();
     private static readonly float[] _lanes = { -3, 0, 3 };
 
+    public static IEnumerable<string> Showing => _buttons.Where(button => button.owner.activeSelf).Select(button => button.name).Distinct();
+
     public static void Start()
     {
         Engine.Start(("Menu", Menu), ("Game", Game));
