@@ -36,6 +36,8 @@ public class CoinSpawnManager : MonoBehaviour
 
     public void FiveCoinSpawning(Vector3 coinSpawnPoint, int _number)
     {
+        // A new line replaces one still being laid; its pending wait would double the coin rate.
+        StopAllCoroutines();
         _isGroupCoinSpawning = true;
         _numberOfCoin = _number;
         _coinSpawnPoint = coinSpawnPoint;

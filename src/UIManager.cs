@@ -49,7 +49,8 @@ public class UIManager : MonoBehaviour
 
     public void Update()
     {
-        if (Input.GetKeyDown(KeyCode.P))
+        // No pause after death, as resuming would start time again behind the hit panel.
+        if (Input.GetKeyDown(KeyCode.P) && !_isPlayerDead)
         {
             if (!_isGamePaused)
             {

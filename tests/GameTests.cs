@@ -152,6 +152,19 @@ public class GameTests : System.IDisposable
     }
 
     [Fact]
+    public void ANewCoinLineReplacesOneStillBeingLaidAtTheSamePace()
+    {
+        StartGame();
+        Engine.Objects.Single(o => o.name == "Spawn Manager").SetActive(false);
+        CoinSpawnManager coins = Engine.Objects.Single(o => o.name == "Coin Spawn Manager").GetComponent<CoinSpawnManager>();
+        coins.FiveCoinSpawning(new Vector3(-3, 1, 100), 5);
+        Scenes.Run(.5f);
+        coins.FiveCoinSpawning(new Vector3(3, 1, 100), 5);
+        Scenes.Run(1);
+        Assert.Equal(3, Engine.Objects.Count(o => o.name == "Coin" && o.transform.position.x == 3));
+    }
+
+    [Fact]
     public void AHitShowsTheHitPanelAndStopsTimeAndTheScore()
     {
         StartGame();
@@ -160,6 +173,9 @@ public class GameTests : System.IDisposable
         Engine.Frame();
         Assert.True(Scenes.HitPanel.activeSelf);
         Assert.Equal(0, Time.timeScale);
+        // Pausing and resuming doesn't start time again behind the hit panel.
+        Engine.Frame(KeyCode.P);
+        Engine.Frame(KeyCode.P);
         int score = Score;
         Scenes.Run(2);
         Assert.Equal(score, Score);

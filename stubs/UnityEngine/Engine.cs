@@ -129,6 +129,11 @@ public static class Engine
         Advance(new Routine { owner = owner, steps = steps });
     }
 
+    internal static void Stop(MonoBehaviour owner)
+    {
+        _routines.RemoveAll(r => r.owner == owner);
+    }
+
     private static void Advance(Routine routine)
     {
         _routines.Remove(routine);

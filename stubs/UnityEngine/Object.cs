@@ -89,6 +89,11 @@ public class MonoBehaviour : Component
         Engine.Run(this, routine);
     }
 
+    public void StopAllCoroutines()
+    {
+        Engine.Stop(this);
+    }
+
     // Unity finds the scripts' messages (Awake, Start, Update, OnTriggerEnter) by name, private or not.
     internal void Send(string message, params object[] args)
     {
