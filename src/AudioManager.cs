@@ -26,7 +26,7 @@ public class AudioManager : MonoBehaviour
     /// <summary>
     /// Uses one source, so a new effect cuts off any effect still playing.
     /// </summary>
-    public void PlayerSoundEffect(AudioClip clipToPlay)
+    public void PlaySoundEffect(AudioClip clipToPlay)
     {
         _effectMusic.clip = clipToPlay;
         _effectMusic.Play();

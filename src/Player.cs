@@ -9,7 +9,7 @@ public class Player : MonoBehaviour
     [SerializeField]
     private float _jumpForce;
     private Rigidbody _playerRigidBody;
-    private int _playerCurrenLoc;
+    private int _playerCurrentLoc;
     private int _indexLoc;
     [SerializeField]
     private GameObject[] _playerMoveLocations;
@@ -20,16 +20,16 @@ public class Player : MonoBehaviour
     private AudioClip[] _playerSoundEffects;
     [SerializeField]
     private Animator _playerAnim;
-    private Animator _playeColliderAnim;
+    private Animator _playerColliderAnim;
 
     void Start()
     {
         _playerRigidBody = GetComponent<Rigidbody>();
-        _playeColliderAnim = GetComponent<Animator>();
-        _playerCurrenLoc = 0;
+        _playerColliderAnim = GetComponent<Animator>();
+        _playerCurrentLoc = 0;
         _playerMoving = false;
         _canJump = true;
-        // Lane index 1 is the middle entry of the three lane markers; _playerCurrenLoc runs from
+        // Lane index 1 is the middle entry of the three lane markers; _playerCurrentLoc runs from
         // -1 to 1 around it.
         _indexLoc = 1;
         _playerTargetLoc = _playerMoveLocations[_indexLoc].transform.position;
@@ -44,14 +44,14 @@ public class Player : MonoBehaviour
         {
            // The vertical impulse is fixed at 5; the serialized jump force is not used here.
            _playerRigidBody.AddForce(new Vector3(0, 5, 0), ForceMode.Impulse);
-            AudioManager.Instance.PlayerSoundEffect(_playerSoundEffects[0]);
+            AudioManager.Instance.PlaySoundEffect(_playerSoundEffects[0]);
         }
 
         if (Input.GetKeyDown(KeyCode.LeftShift))
         {
             _canJump = false;
             _playerAnim.SetTrigger("Sneak");
-            _playeColliderAnim.SetTrigger("Sneak");
+            _playerColliderAnim.SetTrigger("Sneak");
             // Clearing velocity drops the player out of a jump so the duck starts at once.
             _playerRigidBody.velocity = Vector3.zero;
             Vector3 targetPosition = new Vector3(transform.position.x, 1.01f, transform.position.z);
@@ -87,13 +87,13 @@ public class Player : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.A))
         {
-            if (_playerCurrenLoc == 0 || _playerCurrenLoc == 1)
+            if (_playerCurrentLoc == 0 || _playerCurrentLoc == 1)
             {
                 if (!_playerMoving)
                 {
                     _indexLoc -= 1;
                     _playerTargetLoc = _playerMoveLocations[_indexLoc].transform.position;
-                    _playerCurrenLoc -= 1;
+                    _playerCurrentLoc -= 1;
                     _playerMoving = true;
                 }
             }
@@ -101,13 +101,13 @@ public class Player : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.D))
         {
-            if (_playerCurrenLoc == 0 || _playerCurrenLoc == -1)
+            if (_playerCurrentLoc == 0 || _playerCurrentLoc == -1)
             {
                 if (!_playerMoving)
                 {
                     _indexLoc += 1;
                     _playerTargetLoc = _playerMoveLocations[_indexLoc].transform.position;
-                    _playerCurrenLoc += 1;
+                    _playerCurrentLoc += 1;
                     _playerMoving = true;
                 }
             }
@@ -124,6 +124,6 @@ public class Player : MonoBehaviour
 
     public void PlayerCollectedCoin()
     {
-        AudioManager.Instance.PlayerSoundEffect(_playerSoundEffects[1]);
+        AudioManager.Instance.PlaySoundEffect(_playerSoundEffects[1]);
     } 
 }

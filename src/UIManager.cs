@@ -14,7 +14,7 @@ public class UIManager : MonoBehaviour
     [SerializeField]
     private Text _coinText;
     private int _score;
-    private int _highScroe;
+    private int _highScore;
     private int _coins;
     private bool _isPlayerDead;
     private bool _isGamePaused;
@@ -44,7 +44,7 @@ public class UIManager : MonoBehaviour
     public void Start()
     {
         // Returns 0 when no high score has been saved yet.
-        _highScroe = PlayerPrefs.GetInt("HighScore");
+        _highScore = PlayerPrefs.GetInt("HighScore");
     }
 
     public void Update()
@@ -80,16 +80,16 @@ public class UIManager : MonoBehaviour
         yield return new WaitForSeconds(.2f);
 
         // The high score is saved as soon as the running score passes it, not only at death.
-        if (_score > _highScroe)
+        if (_score > _highScore)
         {
-            _highScroe = _score;
-            PlayerPrefs.SetInt("HighScore", _highScroe);
+            _highScore = _score;
+            PlayerPrefs.SetInt("HighScore", _highScore);
             PlayerPrefs.Save();
         }
 
         // Text shows the value from before this tick's addition, so it lags by one tick.
         _scoreText.text = "Score : " + _score.ToString();
-        _highScoreText.text = "High Score : " + _highScroe.ToString();
+        _highScoreText.text = "High Score : " + _highScore.ToString();
         _score += _powerUp;
         _canAddScore = true;
     }
