@@ -16,17 +16,17 @@ public class BuildingSpawnManager : MonoBehaviour
         if (_canSpawnBuilding)
         {
             // Values 0 to 3 pick a building prefab; 4, one time in five, leaves that side empty.
-            int secret = Random.Range(0, 5);
-            int secret1 = Random.Range(0, 5);
-            if (secret <= 3)
+            int buildingIndex = Random.Range(0, 5);
+            int oppositeBuildingIndex = Random.Range(0, 5);
+            if (buildingIndex <= 3)
             {
-                GameObject building = Instantiate(_buildingPrefab[secret], _buildingSpawnLoc[0].transform.position, Quaternion.identity);
+                GameObject building = Instantiate(_buildingPrefab[buildingIndex], _buildingSpawnLoc[0].transform.position, Quaternion.identity);
             }
-            if (secret1 <= 3)
+            if (oppositeBuildingIndex <= 3)
             {
                 // The second side's building is turned 180 degrees so it faces the track from
                 // across.
-                GameObject building1 = Instantiate(_buildingPrefab[secret1], _buildingSpawnLoc[1].transform.position, transform.rotation * Quaternion.Euler(0, 180, 0));
+                GameObject building1 = Instantiate(_buildingPrefab[oppositeBuildingIndex], _buildingSpawnLoc[1].transform.position, transform.rotation * Quaternion.Euler(0, 180, 0));
             }
                 StartCoroutine(BuildingSpawnDelay());
                 _canSpawnBuilding = false;

@@ -34,12 +34,12 @@ public class CoinSpawnManager : MonoBehaviour
         }
     }
 
-    public void FiveCoinSpawning(Vector3 coinSpawnPoint, int _number)
+    public void FiveCoinSpawning(Vector3 coinSpawnPoint, int numberOfCoin)
     {
         // A new line replaces one still being laid; its pending wait would double the coin rate.
         StopAllCoroutines();
         _isGroupCoinSpawning = true;
-        _numberOfCoin = _number;
+        _numberOfCoin = numberOfCoin;
         _coinSpawnPoint = coinSpawnPoint;
         // Coins float 1.5 units above the lane point so they sit above the ground.
         _coinSpawnPoint.y += 1.5f;

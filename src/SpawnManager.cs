@@ -30,22 +30,22 @@ public class SpawnManager : MonoBehaviour
             // prefabs 0 and 1.
             if (_spawnPoint.y == 1)
             {
-                int obstacleSecret = Random.Range(2, 8);
+                int obstacleIndex = Random.Range(2, 8);
                 // Skips this turn if a coin line is still being laid in the same lane, so no
                 // obstacle lands on it.
                 if(_tempSpawnPoint == _spawnPoint && _coinSpawnManager._isGroupCoinSpawning)
                 {
                     Debug.Log("Five Coins Spawn Temp");
                 }
-                else if (obstacleSecret == 2)
+                else if (obstacleIndex == 2)
                 {
                     // These prefabs keep their own x position and take only height and depth from
                     // the spawn point.
-                    Vector3 spawnLoc = new Vector3(_obstaclePrefab[obstacleSecret].transform.position.x, _spawnPoint.y, _spawnPoint.z);
-                    Instantiate(_obstaclePrefab[obstacleSecret], spawnLoc, Quaternion.identity);
+                    Vector3 spawnLoc = new Vector3(_obstaclePrefab[obstacleIndex].transform.position.x, _spawnPoint.y, _spawnPoint.z);
+                    Instantiate(_obstaclePrefab[obstacleIndex], spawnLoc, Quaternion.identity);
                 }
                 
-                else if (obstacleSecret == 7)
+                else if (obstacleIndex == 7)
                 {
                     // Remembers the lane of the coin line for the check above.
                     _tempSpawnPoint = _spawnPoint;
@@ -53,25 +53,25 @@ public class SpawnManager : MonoBehaviour
                 }
                 else 
                 {
-                    if(obstacleSecret == 5 || obstacleSecret == 6)
+                    if(obstacleIndex == 5 || obstacleIndex == 6)
                     {
                         // Prefabs 5 and 6 spawn one unit higher than the lane point.
                         _spawnPoint.y += 1;
                     }
-                    Instantiate(_obstaclePrefab[obstacleSecret], _spawnPoint, Quaternion.identity);
+                    Instantiate(_obstaclePrefab[obstacleIndex], _spawnPoint, Quaternion.identity);
                 }
             }
             else 
             {
-                int obstacleSecret = Random.Range(0, 2);
-                if (obstacleSecret == 0)
+                int obstacleIndex = Random.Range(0, 2);
+                if (obstacleIndex == 0)
                 {
-                    Vector3 spawnLoc = new Vector3(_obstaclePrefab[obstacleSecret].transform.position.x, _spawnPoint.y, _spawnPoint.z);
-                    Instantiate(_obstaclePrefab[obstacleSecret], spawnLoc, Quaternion.identity);
+                    Vector3 spawnLoc = new Vector3(_obstaclePrefab[obstacleIndex].transform.position.x, _spawnPoint.y, _spawnPoint.z);
+                    Instantiate(_obstaclePrefab[obstacleIndex], spawnLoc, Quaternion.identity);
                 }
                 else
                 {
-                    Instantiate(_obstaclePrefab[obstacleSecret], _spawnPoint, Quaternion.identity);
+                    Instantiate(_obstaclePrefab[obstacleIndex], _spawnPoint, Quaternion.identity);
                 }
                 
             }
