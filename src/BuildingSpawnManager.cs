@@ -20,13 +20,13 @@ public class BuildingSpawnManager : MonoBehaviour
             int oppositeBuildingIndex = Random.Range(0, 5);
             if (buildingIndex <= 3)
             {
-                GameObject building = Instantiate(_buildingPrefab[buildingIndex], _buildingSpawnLoc[0].transform.position, Quaternion.identity);
+                Instantiate(_buildingPrefab[buildingIndex], _buildingSpawnLoc[0].transform.position, Quaternion.identity);
             }
             if (oppositeBuildingIndex <= 3)
             {
                 // The second side's building is turned 180 degrees so it faces the track from
                 // across.
-                GameObject building1 = Instantiate(_buildingPrefab[oppositeBuildingIndex], _buildingSpawnLoc[1].transform.position, transform.rotation * Quaternion.Euler(0, 180, 0));
+                Instantiate(_buildingPrefab[oppositeBuildingIndex], _buildingSpawnLoc[1].transform.position, transform.rotation * Quaternion.Euler(0, 180, 0));
             }
                 StartCoroutine(BuildingSpawnDelay());
                 _canSpawnBuilding = false;
@@ -38,7 +38,7 @@ public class BuildingSpawnManager : MonoBehaviour
     {
         // Interval shrinks as speed rises: 25/20 = 1.25 seconds at start, 25/30 ≈ 0.83 at top
         // speed.
-        yield return new WaitForSeconds(25 / (GameManager.Instance.ObstacleSpeed()));
+        yield return new WaitForSeconds(25 / GameManager.Instance.ObstacleSpeed());
         _canSpawnBuilding = true;
     }
 

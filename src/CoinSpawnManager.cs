@@ -17,7 +17,7 @@ public class CoinSpawnManager : MonoBehaviour
         // Spawns one coin of the group per pass, then waits before the next.
         if(_canSpawnCoin && _numberOfCoin > 0)
         {
-            GameObject coin = Instantiate(_coinPrefab, _coinSpawnPoint, Quaternion.identity);
+            Instantiate(_coinPrefab, _coinSpawnPoint, Quaternion.identity);
             _canSpawnCoin = false;
             _numberOfCoin--;
 
@@ -50,7 +50,7 @@ public class CoinSpawnManager : MonoBehaviour
     {
         // Gap between coins shortens with speed, keeping their spacing on the track about even:
         // 7/20 = 0.35 seconds.
-        yield return new WaitForSeconds(7 / (GameManager.Instance.ObstacleSpeed()));
+        yield return new WaitForSeconds(7 / GameManager.Instance.ObstacleSpeed());
         _canSpawnCoin = true;
     }
 }

@@ -28,7 +28,7 @@ public class GameManager : MonoBehaviour
         {
             // At speed 20 the first step waits 20 seconds; the increase is applied on the next
             // frame after the wait ends.
-            StartCoroutine(ObstacleSpeedDelay(_obstacleSpeed * 1));
+            StartCoroutine(ObstacleSpeedDelay(_obstacleSpeed));
             if (_canIncreaseObstacleSpeed)
             {
                 _obstacleSpeed += .1f;

@@ -84,7 +84,7 @@ public class SpawnManager : MonoBehaviour
      {
        // Random gap from 0.5 seconds to 30/speed: up to 1.5 seconds at speed 20, 1 second at speed
        // 30.
-       yield return new WaitForSeconds(Random.Range(.5f, (30 / GameManager.Instance.ObstacleSpeed())));
+       yield return new WaitForSeconds(Random.Range(.5f, 30 / GameManager.Instance.ObstacleSpeed()));
        _canSpawn = true;
      }   
 }
